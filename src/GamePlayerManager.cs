@@ -1,0 +1,88 @@
+using System;
+using UnityEngine;
+
+public class GamePlayerManager : MonoBehaviour {
+    private GamePlayerData gameData;
+    private static GamePlayerManager instance;
+
+    public int hoursLeft;
+    public int minutesLeft;
+
+    private void Awake() {
+        if (!instance) {
+            instance = this;
+        } else {
+            DestroyImmediate(gameObject);
+        }
+    }
+
+    private void Start() {
+        gameData = new GamePlayerData();
+
+        if (PersistenceManager.GetInstance().SaveGameExists()) {
+            Load(PersistenceManager.GetInstance().Load().playerData);
+            Invoke("CheckGift", 0.15f);
+        } else {
+            gameData.cameraSensitivity = 1f;
+            gameData.cameraEffect = 5;
+            gameData.playerLevel = 0;
+            gameData.bestDay = 0;
+            gameData.giftCount = 0;
+            int timerInSeconds = UnityEngine.Random.Range(14400, 18000);
+            StartActivity(timerInSeconds);
+        }
+    }
+
+    private void Load(GamePlayerData _data) {
+        if (_data != null) {
+            gameData = _data;
+        }
+    }
+
+    public GamePlayerData getData() {
+        return gameData;
+    }
+
+    public bool setDaysLast(int _days) {
+        if (_days > gameData.bestDay) {
+            gameData.bestDay = _days;
+            return true;
+        }
+
+        return false;
+    }
+
+    private void StartActivity(int durationInSecond) {
+        gameData.giftActivity = new Activity(durationInSecond, System.DateTime.Now);
+        PersistenceManager.GetInstance().Save();
+    }
+
+    private void CheckGift() {
+        int timerInSeconds = UnityEngine.Random.Range(18000, 25200);
+        if (gameData.giftActivity.PercentageComplete == 1f) {
+            StartActivity(timerInSeconds);
+            // activity complete
+            if (gameData.giftCount == 4) {
+                if (CharacterManager.GetInstance().canUnlockCharacter()) {
+                    MenuManagerUI.Instance.OpenGiftPanel(true, gameData.giftActivity.RemainingTime);
+                    gameData.giftCount = 0;
+                } else {
+                    MenuManagerUI.Instance.OpenGiftPanel(false, gameData.giftActivity.RemainingTime);
+                    gameData.giftCount = 0;
+                }
+            } else {
+                MenuManagerUI.Instance.OpenGiftPanel(false, gameData.giftActivity.RemainingTime);
+                gameData.giftCount++;
+            }
+        }
+    }
+
+    private void Update() {
+        hoursLeft = gameData.giftActivity.RemainingTime.Hours;
+        minutesLeft = gameData.giftActivity.RemainingTime.Minutes;
+    }
+
+    public static GamePlayerManager GetInstance() {
+        return instance;
+    }
+}

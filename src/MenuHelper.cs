@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MenuHelper : MonoBehaviour {
+
+    public void Play() {
+        GameSceneManager.GetInstance().PlayGame();
+    }
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ResourceData {
+    public int Gold;
+    public int Gem;
+}
