@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using ThirdPersonCamera;
 using Colorful;
 
+public enum TabEnum { First, Second, Third, Four }
+
 /// <summary>
 /// Drives the main camera's yaw and pitch from the touch pads on devices and from the mouse in the
 /// editor. It also picks the framing offset for aiming or running and applies recoil and a colour

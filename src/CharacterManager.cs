@@ -3,6 +3,47 @@ using System.Collections.Generic;
 using UnityEngine;
 using AdvancedInspector;
 
+public enum CharacterManagerTab { Temp, Defaults, Characters, GamePlay }
+
+public enum attachmentType { GRIP, SCOPE, EXTENDEDMAG, COMPENSATOR, STOCK }
+
+[System.Serializable]
+public class Character {
+    public string name;
+    public bool unlockState;
+}
+
+[System.Serializable]
+public class WeaponAttachment {
+    public attachmentType attachment;
+}
+
+[System.Serializable]
+public class WeaponInfo {
+    public float range;
+}
+
+[System.Serializable]
+public class Weapon {
+    public string name;
+    public bool unlockState;
+    public List<WeaponAttachment> attachments = new List<WeaponAttachment>();
+    public WeaponInfo weaponInfo = new WeaponInfo();
+}
+
+[System.Serializable]
+public class WeaponClass {
+    public string weaponName;
+}
+
+[System.Serializable]
+public class CharacterSaveData {
+    public List<string> currentWeapon;
+    public List<Character> characterData;
+    public List<Weapon> weaponData;
+    public string currentCharacter;
+}
+
 public class CharacterManager : MonoBehaviour {
     [Tab(CharacterManagerTab.Temp)]
     public Transform allCharactersGO;

@@ -4,6 +4,13 @@ using AdvancedInspector;
 using System.Collections.Generic;
 using System;
 
+[System.Serializable]
+public class menuCharacter
+{
+	public string characterName;
+	public GameObject characterGO;
+}
+
 /// <summary>
 /// Menu turntable that shows one selectable character model and spins it.
 /// </summary>

@@ -105,6 +105,7 @@ public class CharacterMotor : Motor {
 
 		UpdateVelocity ();
 		UpdateMovement ();
+		UpdateFacingDirection ();
 	}
 
 }

@@ -1,6 +1,44 @@
 using System;
 using UnityEngine;
 
+[Serializable]
+public class GamePlayerData {
+    public float cameraSensitivity;
+    public int cameraEffect;
+    public int playerLevel;
+    public int bestDay;
+    public int giftCount;
+    public Activity giftActivity;
+}
+
+/// <summary>
+/// A timed activity, such as the wait for the next gift, that runs from start for durationInSeconds.
+/// </summary>
+[Serializable]
+public class Activity {
+    public int durationInSeconds;
+    public DateTime start;
+
+    public Activity(int durationInSeconds, DateTime start) {
+        this.durationInSeconds = durationInSeconds;
+        this.start = start;
+    }
+
+    public float PercentageComplete {
+        get {
+            double done = (DateTime.Now - start).TotalSeconds / durationInSeconds;
+            return done >= 1 ? 1f : (float)Math.Max(done, 0);
+        }
+    }
+
+    public TimeSpan RemainingTime {
+        get {
+            TimeSpan left = start.AddSeconds(durationInSeconds) - DateTime.Now;
+            return left > TimeSpan.Zero ? left : TimeSpan.Zero;
+        }
+    }
+}
+
 public class GamePlayerManager : MonoBehaviour {
     private GamePlayerData gameData;
     private static GamePlayerManager instance;

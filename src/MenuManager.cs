@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Shows the current choice in the menu scene. CharacterManager finds it through the "MenuManager" tag.
+/// </summary>
+public class MenuManager : MonoBehaviour {
+    public CharacterModelUI characterModelUI;
+    public Text primaryWeaponText;
+    public Text secondaryWeaponText;
+
+    public void SetMenuCharacter(string characterName) {
+        characterModelUI.SetCharacter(characterName);
+    }
+
+    public void SetPrimaryMenuWeapon(string weaponName) {
+        primaryWeaponText.text = weaponName;
+    }
+
+    public void SetSecondaryMenuWeapon(string weaponName) {
+        secondaryWeaponText.text = weaponName;
+    }
+}
