@@ -9,6 +9,14 @@ public class MenuManager : MonoBehaviour {
     public Text primaryWeaponText;
     public Text secondaryWeaponText;
 
+    // CharacterManager outlives the menu scene, so a menu built again shows its current choice.
+    private void Start() {
+        CharacterManager characters = CharacterManager.GetInstance();
+        SetMenuCharacter(characters.currentCharacter);
+        SetPrimaryMenuWeapon(characters.getCurrentWeapon(0));
+        SetSecondaryMenuWeapon(characters.getCurrentWeapon(1));
+    }
+
     public void SetMenuCharacter(string characterName) {
         characterModelUI.SetCharacter(characterName);
     }
