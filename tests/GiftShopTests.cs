@@ -9,9 +9,9 @@ public class GiftShopTests : GameTest {
     static MenuManagerUI Ui { get { return MenuManagerUI.Instance; } }
     static int Gems { get { return ResourceManager.GetInstance().getData().Gem; } }
 
-    // Saves a gift that was due an hour ago, then starts the game again up to 0.15 s.
+    // Saves a gift that has just come due, then starts the game again up to 0.15 s.
     void RestartWithGiftDue(int giftCount) {
-        Player.giftActivity = new Activity(60, DateTime.Now.AddHours(-1));
+        Player.giftActivity = new Activity(60, DateTime.Now.AddSeconds(-61));
         Player.giftCount = giftCount;
         PersistenceManager.GetInstance().Save();
         Restart();
