@@ -29,10 +29,9 @@ Input.SetAxis("Mouse Y", -0.5f);
 Input.SetAxis("Vertical", 1f);
 Frames(60);
 GameObject player = SceneHelper.GetInstance().player;
-foreach (Transform model in new[] { player.GetComponent<CharacterSystem>().characterModels }) {
-    for (int i = 0; i < model.childCount; i++) {
-        if (model.GetChild(i).gameObject.activeSelf) Console.WriteLine("  player model: " + model.GetChild(i).name);
-    }
+Transform models = player.GetComponent<CharacterSystem>().characterModels;
+for (int i = 0; i < models.childCount; i++) {
+    if (models.GetChild(i).gameObject.activeSelf) Console.WriteLine("  player model: " + models.GetChild(i).name);
 }
 Console.WriteLine("  player at " + player.transform.position + ", facing " + player.transform.eulerAngles);
 Console.WriteLine("  camera angles " + Camera.main.transform.eulerAngles + " at " + Camera.main.transform.position);
