@@ -241,6 +241,10 @@ public class CharacterManager : MonoBehaviour {
     public void SetWeapon(string weaponName) {
         CheckManager();
 
+        if (getWeapon(weaponName) == null) {
+            weaponName = defaultWeapon[0];
+        }
+
         if (getWeapon(weaponName).unlockState == false) {
             return;
         }
@@ -252,6 +256,10 @@ public class CharacterManager : MonoBehaviour {
 
     public void SetSecondaryWeapon(string weaponName) {
         CheckManager();
+
+        if (getWeapon(weaponName) == null) {
+            weaponName = defaultWeapon[1];
+        }
 
         if (getWeapon(weaponName).unlockState == false) {
             return;

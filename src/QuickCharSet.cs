@@ -19,7 +19,7 @@ public class QuickCharSet : MonoBehaviour {
                     temp.transform.parent = parent;
                     temp.transform.name = manager.allCharacters[i].name;
 
-                    _char.transform.parent = temp.transform.parent;
+                    _char.transform.parent = temp.transform;
                     _char.transform.name = manager.allCharacters[i].name;
                     _char.transform.localPosition = new Vector3(0, 0, 0);
                     _char.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));

@@ -70,8 +70,8 @@ public class ThirdPersonCam : MonoBehaviour {
 	
 	private void Initialize()
 	{
-		h = transform.eulerAngles.x;
-		v = transform.eulerAngles.y;
+		h = transform.eulerAngles.y;
+		v = transform.eulerAngles.x;
 		cameraTransform = transform;
 		NullErrorCheck();
 	}

@@ -122,6 +122,14 @@ public class MenuTests : GameTest {
         Assert.True(Characters.hasAttachment(attachmentType.SCOPE, "M4"));
         Assert.False(Characters.hasAttachment(attachmentType.GRIP, "M4"));
         Assert.False(Characters.hasAttachment(attachmentType.SCOPE, "Nobody's gun"));
+
+        Characters.selectedWeapon[0].weaponName = "Removed gun";
+        Characters.selectedWeapon[1].weaponName = "Removed gun";
+        PersistenceManager.GetInstance().Save();
+        Restart();
+        StartMenu();
+        Assert.Equal("M4", Characters.getCurrentWeapon(0));
+        Assert.Equal("Pistol", Characters.getCurrentWeapon(1));
     }
 
     [Fact]
@@ -162,9 +170,10 @@ public class MenuTests : GameTest {
         quick.parent = Scenes.Child("Parent", null);
         quick.allChar = models;
         quick.setCharacters();
-        Assert.Equal(4, quick.parent.childCount);
-        Assert.Equal(53.30516f, quick.parent.GetChild(1).localScale.x);
-        Assert.Equal("Zoe", quick.parent.GetChild(3).name);
+        Assert.Equal(2, quick.parent.childCount);
+        Assert.Equal("Zoe", quick.parent.GetChild(1).name);
+        Assert.Equal("Zoe", quick.parent.GetChild(1).GetChild(0).name);
+        Assert.Equal(53.30516f, quick.parent.GetChild(1).GetChild(0).localScale.x);
 
         manager.allCharactersGO = models;
         manager.GetallNames();
