@@ -33,7 +33,6 @@ public class AnimationIK : MonoBehaviour {
 	//Sets IK Position for anim
 	public void SetUP(Transform _localhand)
 	{
-		rightHandPos = null;
 		rightHandPos = _localhand;
 		useIk = true;		
 	}

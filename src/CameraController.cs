@@ -106,10 +106,10 @@ public class CameraController : PlayerCamera {
 		Ray ray = Camera.main.ViewportPointToRay (new Vector3 (0.5f, 0.5f, 0f));
 		if (Physics.Raycast (ray, out hit, 70f,layers)) {
 			Debug.DrawRay(ray.origin,ray.direction * 70f,Color.green);
-			return Camera.main.ViewportPointToRay (new Vector3 (0.5f, 0.5f, 0f)).direction;
+			return ray.direction;
 		}
 		Debug.DrawRay(ray.origin,ray.direction * 70f,Color.red);
-		return Camera.main.ViewportPointToRay (new Vector3 (0.5f, 0.5f, 0f)).direction;
+		return ray.direction;
 	}
 
 	public static Vector3 getAimDirection()
@@ -127,7 +127,7 @@ public class CameraController : PlayerCamera {
 			return ray.direction;
 		}
 		Debug.DrawRay(ray.origin,ray.direction * 70f,Color.red);
-		return Camera.main.ViewportPointToRay (new Vector3 (0.5f, 0.5f, 0f)).direction;
+		return ray.direction;
 	}
 
 	private void HandleRotationMovement()

@@ -106,10 +106,8 @@ public class CharacterManager : MonoBehaviour {
     }
 
     private void setWeapon() {
-        Weapon[] wpn = new Weapon[2];
         for (int i = 0; i < 2; i++) {
             selectedWeapon[i].weaponName = defaultWeapon[i];
-            wpn[i] = getWeapon(defaultWeapon[i]);
         }
     }
 
@@ -208,7 +206,7 @@ public class CharacterManager : MonoBehaviour {
     public void LoadPlayer() {
         Vector3 spawnPosition = Vector3.zero;
 
-        GameObject player = Instantiate(GamePlayer, spawnPosition, Quaternion.identity) as GameObject;
+        GameObject player = Instantiate(GamePlayer, spawnPosition, Quaternion.identity);
         player.GetComponent<CharacterSystem>().SetCharacter(currentCharacter, getCurrentWeaponNames());
         SpawnManager.getInstance().setTarget(player.transform);
         SceneHelper.GetInstance().setPlayer(player);

@@ -33,8 +33,7 @@ public class CharacterModelUI : MonoBehaviour {
 		// allcharGO. The first equal name wins, unmatched characters are skipped, and order
 		// follows _manager.allCharacters.
 		allCharacters.Clear ();
-		List<Character> ac = new List<Character> ();
-		ac = _manager.allCharacters;
+		List<Character> ac = _manager.allCharacters;
 		for(int i=0;i<ac.Count;i++)
 		{
 			for(int j=0;j<allcharGO.childCount;j++)

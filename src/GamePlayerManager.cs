@@ -91,7 +91,7 @@ public class GamePlayerManager : MonoBehaviour {
     }
 
     private void StartActivity(int durationInSecond) {
-        gameData.giftActivity = new Activity(durationInSecond, System.DateTime.Now);
+        gameData.giftActivity = new Activity(durationInSecond, DateTime.Now);
         PersistenceManager.GetInstance().Save();
     }
 

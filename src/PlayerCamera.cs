@@ -57,7 +57,7 @@ public abstract class PlayerCamera : MonoBehaviour {
 	//Method to Calculate On Screen Camera Position
 	public Vector3 CalculateCameraPosition(Vector3 _rotPoint,Vector3 _posOffset, Quaternion _rotation)
 	{
-		//Position = Target position + rotation * offset + rotation * rotationPoint
-		return followTarget.position + (_rotation * (new Vector3(_posOffset.x, _posOffset.y, -_posOffset.z))) + (new Vector3(_rotPoint.x, _rotPoint.y, _rotPoint.z));
+		//Position = Target position + rotation * offset + rotationPoint
+		return followTarget.position + (_rotation * (new Vector3(_posOffset.x, _posOffset.y, -_posOffset.z))) + _rotPoint;
 	}
 }

@@ -44,8 +44,7 @@ public class ThirdPersonCam : MonoBehaviour {
 		// hit, the camera sits collisionOffset out along the surface normal.
 		if (Physics.SphereCast (start, 0.3f, direction, out hit, distance, collisionLayers))
 		{
-			Vector3 hitPoint = hit.point;
-			newPosition = hitPoint + (hit.normal * collisionOffset);
+			newPosition = hit.point + (hit.normal * collisionOffset);
 		}
 	}
 	
