@@ -21,8 +21,8 @@ public class QuickCharSet : MonoBehaviour {
 
                     _char.transform.parent = temp.transform;
                     _char.transform.name = manager.allCharacters[i].name;
-                    _char.transform.localPosition = new Vector3(0, 0, 0);
-                    _char.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
+                    _char.transform.localPosition = Vector3.zero;
+                    _char.transform.rotation = Quaternion.identity;
                     _char.transform.localScale = new Vector3(53.30516f, 53.30516f, 53.30516f);
                     break;
                 }
