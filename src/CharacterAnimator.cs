@@ -21,7 +21,7 @@ public class CharacterAnimator : MonoBehaviour {
 	public float headAngle = -15;
 
 	//private variables
-	private CameraManager camController;
+	private CameraManager cameraManager;
 	private Animator animator;
 	private MovementController _moveController;
     private Vector3 velocity;
@@ -30,7 +30,7 @@ public class CharacterAnimator : MonoBehaviour {
 	//Real time updates
 	void Start () {
 		// May be null if the main camera has no CameraManager. The bone loop checks for this.
-		camController = Camera.main.GetComponent<CameraManager>();
+		cameraManager = Camera.main.GetComponent<CameraManager>();
 		_moveController = GetComponent<MovementController>();
 	}
 
@@ -56,11 +56,11 @@ public class CharacterAnimator : MonoBehaviour {
 		// up along the chain.
 		foreach(BoneSegment seg in boneSegments)
 		{
-			if(camController != null)
-				seg.bone.RotateAround(seg.bone.position,transform.right,(camController.getVerticalAngle() - seg.offset) * seg.wieght);
+			if(cameraManager != null)
+				seg.bone.RotateAround(seg.bone.position,transform.right,(cameraManager.getVerticalAngle() - seg.offset) * seg.wieght);
 		}	
-		if(camController != null)
-			animator.SetBool ("Aiming",camController.isAiming ());
+		if(cameraManager != null)
+			animator.SetBool ("Aiming",cameraManager.isAiming ());
 	}
 
 	//Animatino syncing after external rotations (NOT IN UPDATE)

@@ -88,7 +88,7 @@ public class CharacterManager : MonoBehaviour {
             DestroyImmediate(gameObject);
         }
 
-        setWeapon();
+        setDefaultWeapons();
     }
 
     private void Start() {
@@ -96,7 +96,7 @@ public class CharacterManager : MonoBehaviour {
             Load(PersistenceManager.GetInstance().Load().charactersData);
         } else {
             currentCharacter = defaultCharacter;
-            setWeapon();
+            setDefaultWeapons();
             SetCharacter(currentCharacter);
             SetSecondaryWeapon(selectedWeapon[1].weaponName);
             SetWeapon(selectedWeapon[0].weaponName);
@@ -105,7 +105,7 @@ public class CharacterManager : MonoBehaviour {
         refreshLockedCharacters();
     }
 
-    private void setWeapon() {
+    private void setDefaultWeapons() {
         for (int i = 0; i < 2; i++) {
             selectedWeapon[i].weaponName = defaultWeapon[i];
         }

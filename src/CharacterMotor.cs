@@ -8,10 +8,10 @@ using UnityEngine;
 [AddComponentMenu("After Us/Character Motor")]
 public class CharacterMotor : Motor {
 
-	//Platforner
+	//Input and movement
 	private float touchDuration;
 	private Touch touch = new Touch();
-	private MovementController platformer;
+	private MovementController movementController;
 	
 	/// <summary>
 	/// Values are kept obscured in memory by the Anti-Cheat Toolkit and read as plain floats.
@@ -24,7 +24,7 @@ public class CharacterMotor : Motor {
 	//Setup
 	void Awake()
 	{
-		platformer = (MovementController) GetComponent (typeof(MovementController));
+		movementController = (MovementController) GetComponent (typeof(MovementController));
 	}
 	
 	//Rotation FIxed update
@@ -56,7 +56,7 @@ public class CharacterMotor : Motor {
 	//Sending
 	void UpdateVelocity()
 	{
-		platformer.SetInput (desiredVelocity.x,desiredVelocity.z);
+		movementController.SetInput (desiredVelocity.x,desiredVelocity.z);
 	}
 
 	void UpdateMovement()
